@@ -1,0 +1,22 @@
+using CDFoundationMix;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+
+namespace std
+{
+  [NativeCppClass]
+  [StructLayout(LayoutKind.Sequential, Size = 32)]
+  [UnsafeValueType]
+  public struct ab
+  {
+    private long _storage;
+
+    [SpecialName]
+    public static unsafe void uf(ab* destination, ab* source)
+    {
+      if (destination == null)
+        return;
+      Module1.CopyConstruct(destination, source);
+    }
+  }
+}

@@ -1,0 +1,10 @@
+using CDFoundationMix;
+using GenericDatoMgd;
+
+
+namespace vc.cppcli.modopts
+{
+    class ThisPointer
+    {
+    }
+}

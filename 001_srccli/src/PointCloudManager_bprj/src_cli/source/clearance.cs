@@ -1,0 +1,9 @@
+using CDFoundationMix;
+using PointCloudClearance;
+
+namespace PointCloudClearance
+{
+  public class CClearance
+  {
+  }
+}

@@ -1,0 +1,18 @@
+using CDFoundationMix;
+using std;
+using System;
+using System.Runtime.InteropServices;
+using System.Runtime.CompilerServices;
+
+namespace PCLStringUtilMgd
+{
+  public class CDUtilMgd
+  {
+    public static unsafe void GetStringFromMgdString(string mgdString, std.ab* pUmgString)
+    {
+      var p = (char*)Marshal.StringToHGlobalUni(mgdString).ToPointer();
+      Module1.FromCStr(pUmgString, p);
+      Marshal.FreeHGlobal(new IntPtr((void*)p));
+    }
+  }
+}

@@ -1,0 +1,142 @@
+using System;
+using PointCloudLoaderThread;
+using System.Runtime.InteropServices;
+
+namespace PointCloudLoader
+{
+    #region CLoader
+    #region CLoader Member Methods & Operators
+
+    public class CLoader : IDisposable
+    {
+
+        #region VARIABLES DECLARATION
+
+        private bool m_isInImportation;
+
+        #endregion
+
+        #region CONSTRUCTORS / DESTRUCTORS
+
+        public CLoader()
+        {
+            this.m_isInImportation = false;
+        }
+
+        private void InternalDispose()
+        {
+        }
+
+        #endregion
+
+        #region METHODS
+
+        public ushort GetIsInImportationMgd()
+        {
+            return (!this.m_isInImportation) ? ((ushort)0) : ((ushort)1);
+        }
+
+        public ushort SetIsInImportationMgd([MarshalAs(UnmanagedType.U1)] bool val)
+        {
+            this.m_isInImportation = val;
+            return (ushort)1;
+        }
+
+        public ushort SetDialogSaveBPC([MarshalAs(UnmanagedType.U1)] bool mode)
+        {
+            Module1.DialogSaveBPC = mode;
+            return (ushort)1;
+        }
+
+        public ushort ResetGlobalElistMgd()
+        {
+            Module1.ResetElist();
+            return (ushort)1;
+        }
+
+
+
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+        {
+            if (disposing)
+            {
+                this.InternalDispose();
+            }
+        }
+
+        public void Dispose()
+        {
+            this.Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+        #endregion
+
+
+    }
+    #endregion
+    #endregion
+}
+
+namespace PointCloudLoaderThread
+{
+    #region CLoaderThread
+
+
+    public class PCDataFormatMgd
+    {
+        public int _rowNum;
+        public int _colNum;
+        public int _withrototrasla;
+        public int _sample_incolums;
+        public int _sample_inrows;
+        public int _scanLoadColor;
+        public int _scanreflectionMode;
+        public int _scanNum;
+        public int _scanIndex;
+        public int _inImport;
+
+        public string _name;
+        public string _sensormodel;
+        public string _date;
+
+        public PCDataFormatMgd()
+        {
+            _scanIndex = 0;
+            _scanNum = 0;
+            _withrototrasla = 0;
+            _colNum = 0;
+            _rowNum = 0;
+            _sample_inrows = 1;
+            _sample_incolums = 1;
+            _inImport = 1;
+            _scanreflectionMode = 2;
+            _scanLoadColor = 1;
+        }
+    }
+
+    public class CLoaderThread : IDisposable
+    {
+        public CLoaderThread()
+        {
+        }
+
+        private void InternalDispose()
+        {
+        }
+
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+        {
+            if (disposing)
+            {
+                this.InternalDispose();
+            }
+        }
+
+        public void Dispose()
+        {
+            this.Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+    }
+    #endregion
+}

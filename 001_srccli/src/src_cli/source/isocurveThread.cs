@@ -1,0 +1,8 @@
+using PointCloudIsocurveThread;
+
+namespace PointCloudIsocurveThread
+{
+  public class CIsocurveThread
+  {
+  }
+}

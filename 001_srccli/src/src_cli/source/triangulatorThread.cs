@@ -1,0 +1,8 @@
+using PointCloudTriangulatorThread;
+
+namespace PointCloudTriangulatorThread
+{
+  public class CTriangulatorThread
+  {
+  }
+}
