@@ -13,6 +13,13 @@ namespace PCFormat_Management
     {
         private unsafe PCFormat_Manager* _e57;
 
+        public unsafe E57ManagerMgd()
+        {
+            PCFormat_Manager* pThis = (PCFormat_Manager*)Module1.@new(8UL);
+            Module1.PCFormat_Manager_constructor(pThis, "E57Reader.exe");
+            this._e57 = pThis;
+        }
+
         private unsafe void InternalDispose()
         {
             PCFormat_Manager* th_ptr = this._e57;
@@ -31,7 +38,7 @@ namespace PCFormat_Management
             int exitCode = 0;
             if (this._e57 != null)
             {
-                string exeName = new string((sbyte*)(void*)(IntPtr)*(long*)this._e57);
+                string exeName = new string((sbyte*)(void*)(IntPtr)(*(long*)this._e57));
                 string backslash = "\\";
                 char* dirBuffer = (char*)Module1.@new(2048UL);
                 Module1.PCFormat_Manager_getDirPath(this._e57, dirBuffer);
@@ -85,7 +92,7 @@ namespace PCFormat_Management
             int exitCode = 0;
             if (this._e57 != null)
             {
-                string exeName = new string((sbyte*)(void*)(IntPtr)*(long*)this._e57);
+                string exeName = new string((sbyte*)(void*)(IntPtr)(*(long*)this._e57));
                 string backslash = "\\";
                 char* dirBuffer = (char*)Module1.@new(2048UL);
                 Module1.PCFormat_Manager_getDirPath(this._e57, dirBuffer);
@@ -174,7 +181,7 @@ namespace PCFormat_Management
             string functionName = "GetBmpImage";
             if (this._e57 != null)
             {
-                string exeName = new string((sbyte*)(void*)(IntPtr)*(long*)this._e57);
+                string exeName = new string((sbyte*)(void*)(IntPtr)(*(long*)this._e57));
                 string backslash = "\\";
                 char* dirBuffer = (char*)Module1.@new(2048UL);
                 Module1.PCFormat_Manager_getDirPath(this._e57, dirBuffer);

@@ -12,6 +12,13 @@ namespace PCFormat_Management
     {
         private unsafe PCFormat_Manager* _faro;
 
+        public unsafe FaroManagerMgd()
+        {
+            PCFormat_Manager* pThis = (PCFormat_Manager*)Module1.@new(8UL);
+            Module1.PCFormat_Manager_constructor(pThis, "FaroReader.exe");
+            this._faro = pThis;
+        }
+
         private unsafe void InternalDispose()
         {
             PCFormat_Manager* th_ptr = this._faro;
@@ -30,7 +37,7 @@ namespace PCFormat_Management
             int exitCode = 0;
             if (this._faro != null)
             {
-                string exeName = new string((sbyte*)(void*)(IntPtr)*(long*)this._faro);
+                string exeName = new string((sbyte*)(void*)(IntPtr)(*(long*)this._faro));
                 string backslash = "\\";
                 char* dirBuffer = (char*)Module1.@new(2048UL);
                 Module1.PCFormat_Manager_getDirPath(this._faro, dirBuffer);
@@ -86,7 +93,7 @@ namespace PCFormat_Management
             int exitCode = 0;
             if (this._faro != null)
             {
-                string exeName = new string((sbyte*)(void*)(IntPtr)*(long*)this._faro);
+                string exeName = new string((sbyte*)(void*)(IntPtr)(*(long*)this._faro));
                 char* dirBuffer = (char*)Module1.@new(2048UL);
                 Module1.PCFormat_Manager_getDirPath(this._faro, dirBuffer);
                 string dirPath = new string(dirBuffer);
@@ -131,7 +138,7 @@ namespace PCFormat_Management
             int exitCode = 0;
             if (this._faro != null)
             {
-                string exeName = new string((sbyte*)(void*)(IntPtr)*(long*)this._faro);
+                string exeName = new string((sbyte*)(void*)(IntPtr)(*(long*)this._faro));
                 char* dirBuffer = (char*)Module1.@new(2048UL);
                 Module1.PCFormat_Manager_getDirPath(this._faro, dirBuffer);
                 string dirPath = new string(dirBuffer);
