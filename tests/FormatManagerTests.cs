@@ -74,6 +74,13 @@ public class FormatManagerTests : IDisposable
             Assert.Equal(new object[] { "south", "X330", "2024-07-08", 1, 2, 3, 2 },
                 new object[] { scans[1]._name, scans[1]._sensormodel, scans[1]._date, scans[1]._scanIndex, scans[1]._rowNum, scans[1]._colNum, scans[1]._scanNum });
 
+            // a listing larger than the pipe's buffer
+            string many = Path.Combine(this._dir, "many.txt");
+            File.WriteAllText(many, string.Concat(System.Linq.Enumerable.Repeat("station;Focus3D;2024-05-06;1;1;0;0;0;0\n1 2 3 0.5 255 0 0\n", 3000)));
+            scans.Clear();
+            Assert.Equal(1, e57.GetGeneralData2("GetGeneralData2", many, scans));
+            Assert.Equal(3000, scans.Count);
+
             IPCFormatMgd format = e57;
             Assert.Equal(0, format.GetImage(this._file, "south.bmp", this._dir, 1, 1, new double[2]));
             FormatManagerTests.AssertBitmap(Path.Combine(this._dir, "south.bmp"), 3, 2);

@@ -112,9 +112,9 @@ namespace PCFormat_Management
                 try
                 {
                     Process process = Process.Start(processStartInfo);
+                    string output = process.StandardOutput.ReadToEnd();
                     process.WaitForExit();
                     exitCode = process.ExitCode;
-                    string output = process.StandardOutput.ReadToEnd();
                     if (output.Length > 0)
                     {
                         exitCode = 1;
