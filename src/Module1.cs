@@ -62,12 +62,12 @@ public static unsafe class Module1
 
     #region std::wstring
 
-    public static void FromCStr(std.ab* pThis, char* str)
+    public static void FromCStr(std.wstring* pThis, char* str)
     {
         *(long*)pThis = (long)Marshal.StringToHGlobalUni(new string(str));
     }
 
-    public static void CopyConstruct(std.ab* destination, std.ab* source)
+    public static void CopyConstruct(std.wstring* destination, std.wstring* source)
     {
         Module1.FromCStr(destination, (char*)*(long*)source);
     }

@@ -51,11 +51,11 @@ public class CommandTests
     [Fact]
     public unsafe void StringIsCopiedIntoStdStringsOfTheirOwn()
     {
-        std.ab text, copy;
+        std.wstring text, copy;
         CDUtilMgd.GetStringFromMgdString("Scan 001 è", &text);
         Assert.Equal("Scan 001 è", new string((char*)*(long*)&text));
 
-        std.ab.uf(&copy, &text);
+        std.wstring.MarshalCopy(&copy, &text);
         Assert.Equal("Scan 001 è", new string((char*)*(long*)&copy));
         Assert.NotEqual(*(long*)&text, *(long*)&copy);
     }

@@ -8,7 +8,7 @@ namespace PCLStringUtilMgd
 {
   public class CDUtilMgd
   {
-    public static unsafe void GetStringFromMgdString(string mgdString, std.ab* pUmgString)
+    public static unsafe void GetStringFromMgdString(string mgdString, std.wstring* pUmgString)
     {
       var p = (char*)Marshal.StringToHGlobalUni(mgdString).ToPointer();
       Module1.FromCStr(pUmgString, p);

@@ -7,12 +7,12 @@ namespace std
   [NativeCppClass]
   [StructLayout(LayoutKind.Sequential, Size = 32)]
   [UnsafeValueType]
-  public struct ab
+  public struct wstring
   {
     private long _storage;
 
     [SpecialName]
-    public static unsafe void uf(ab* destination, ab* source)
+    public static unsafe void MarshalCopy(wstring* destination, wstring* source)
     {
       if (destination == null)
         return;
