@@ -22,15 +22,13 @@ namespace PCFormat_Management
 
         private unsafe void InternalDispose()
         {
-            PCFormat_Manager* th_ptr = this._e57;
-            if (th_ptr == null)
+            PCFormat_Manager* pThis = this._e57;
+            if (pThis == null)
                 return;
 
-            PCFormat_Manager* pThis = th_ptr;
-            PCFormat_Manager* pCppDtorThis = pThis;
-            Module1.PCFormat_Manager_destructor(pCppDtorThis);
-            Module1.delete((void*)pThis, 8UL);
-            this._e57 = (PCFormat_Manager*)null;
+            Module1.PCFormat_Manager_destructor(pThis);
+            Module1.delete(pThis, 8UL);
+            this._e57 = null;
         }
 
         public unsafe int GetGeneralData(string functionName, string source_filepath, int scanNum, double[] rowCol, ref string sensormodel, ref string scan_date)
@@ -38,13 +36,13 @@ namespace PCFormat_Management
             int exitCode = 0;
             if (this._e57 != null)
             {
-                string exeName = new string((sbyte*)(void*)(IntPtr)(*(long*)this._e57));
+                string exeName = new string((sbyte*)*(long*)this._e57);
                 string backslash = "\\";
                 char* dirBuffer = (char*)Module1.@new(2048UL);
                 Module1.PCFormat_Manager_getDirPath(this._e57, dirBuffer);
                 string dirPath = new string(dirBuffer);
                 string exePath = Path.GetDirectoryName(dirPath) + backslash + exeName;
-                Module1.@delete((void*)dirBuffer);
+                Module1.delete(dirBuffer);
                 string openQuote = " \"";
                 string closeQuote = "\"";
                 string space = " ";
@@ -61,11 +59,7 @@ namespace PCFormat_Management
                     process.WaitForExit();
                     exitCode = process.ExitCode;
                     string output = process.StandardOutput.ReadToEnd();
-                    string separator = ";";
-                    string[] values = output.Split(new string[1]
-                    {
-            separator
-                    }, StringSplitOptions.RemoveEmptyEntries);
+                    string[] values = output.Split(new string[1] { ";" }, StringSplitOptions.RemoveEmptyEntries);
                     int index = 0;
                     while (index < rowCol.Length)
                     {
@@ -92,13 +86,13 @@ namespace PCFormat_Management
             int exitCode = 0;
             if (this._e57 != null)
             {
-                string exeName = new string((sbyte*)(void*)(IntPtr)(*(long*)this._e57));
+                string exeName = new string((sbyte*)*(long*)this._e57);
                 string backslash = "\\";
                 char* dirBuffer = (char*)Module1.@new(2048UL);
                 Module1.PCFormat_Manager_getDirPath(this._e57, dirBuffer);
                 string dirPath = new string(dirBuffer);
                 string exePath = Path.GetDirectoryName(dirPath) + backslash + exeName;
-                Module1.@delete((void*)dirBuffer);
+                Module1.delete(dirBuffer);
                 string openQuote = " \"";
                 string closeQuote = "\"";
                 string space = " ";
@@ -118,13 +112,8 @@ namespace PCFormat_Management
                     if (output.Length > 0)
                     {
                         exitCode = 1;
-                        string scanSeparator = "|";
-                        string[] scans = output.Split(new string[1]
-                        {
-              scanSeparator
-                        }, StringSplitOptions.RemoveEmptyEntries);
-                        string separator = ";";
-                        string[] fieldSeparators = new string[1]{ separator };
+                        string[] scans = output.Split(new string[1] { "|" }, StringSplitOptions.RemoveEmptyEntries);
+                        string[] fieldSeparators = new string[1] { ";" };
                         for (int scanIndex = 0; scanIndex < scans.Length; ++scanIndex)
                         {
                             string[] fields = scans[scanIndex].Split(fieldSeparators, StringSplitOptions.RemoveEmptyEntries);
@@ -181,13 +170,13 @@ namespace PCFormat_Management
             string functionName = "GetBmpImage";
             if (this._e57 != null)
             {
-                string exeName = new string((sbyte*)(void*)(IntPtr)(*(long*)this._e57));
+                string exeName = new string((sbyte*)*(long*)this._e57);
                 string backslash = "\\";
                 char* dirBuffer = (char*)Module1.@new(2048UL);
                 Module1.PCFormat_Manager_getDirPath(this._e57, dirBuffer);
                 string dirPath = new string(dirBuffer);
                 string exePath = Path.GetDirectoryName(dirPath) + backslash + exeName;
-                Module1.@delete((void*)dirBuffer);
+                Module1.delete(dirBuffer);
                 string openQuote = " \"";
                 string closeQuote = "\"";
                 string space = " ";

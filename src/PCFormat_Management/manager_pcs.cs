@@ -21,15 +21,13 @@ namespace PCFormat_Management
 
         private unsafe void InternalDispose()
         {
-            PCFormat_Manager* th_ptr = this._faro;
-            if (th_ptr == null)
+            PCFormat_Manager* pThis = this._faro;
+            if (pThis == null)
                 return;
 
-            PCFormat_Manager* pThis = th_ptr;
-            PCFormat_Manager* pCppDtorThis = pThis;
-            Module1.PCFormat_Manager_destructor(pCppDtorThis);
-            Module1.delete((void*)pThis, 8UL);
-            this._faro = (PCFormat_Manager*)null;
+            Module1.PCFormat_Manager_destructor(pThis);
+            Module1.delete(pThis, 8UL);
+            this._faro = null;
         }
 
         public unsafe int GetGeneralData(string functionName, string source_filepath, int scanNum, double[] rowCol)
@@ -37,13 +35,13 @@ namespace PCFormat_Management
             int exitCode = 0;
             if (this._faro != null)
             {
-                string exeName = new string((sbyte*)(void*)(IntPtr)(*(long*)this._faro));
+                string exeName = new string((sbyte*)*(long*)this._faro);
                 string backslash = "\\";
                 char* dirBuffer = (char*)Module1.@new(2048UL);
                 Module1.PCFormat_Manager_getDirPath(this._faro, dirBuffer);
                 string dirPath = new string(dirBuffer);
                 string exePath = Path.GetDirectoryName(dirPath) + backslash + exeName;
-                Module1.@delete((void*)dirBuffer);
+                Module1.delete(dirBuffer);
                 string openQuote = " \"";
                 string closeQuote = "\"";
                 string space = " ";
@@ -60,11 +58,7 @@ namespace PCFormat_Management
                     process.WaitForExit();
                     exitCode = process.ExitCode;
                     string output = process.StandardOutput.ReadToEnd();
-                    string separator = ";";
-                    string[] values = output.Split(new string[1]
-                    {
-            separator
-                    }, StringSplitOptions.RemoveEmptyEntries);
+                    string[] values = output.Split(new string[1] { ";" }, StringSplitOptions.RemoveEmptyEntries);
                     int index = 0;
                     while (index < rowCol.Length)
                     {
@@ -93,12 +87,12 @@ namespace PCFormat_Management
             int exitCode = 0;
             if (this._faro != null)
             {
-                string exeName = new string((sbyte*)(void*)(IntPtr)(*(long*)this._faro));
+                string exeName = new string((sbyte*)*(long*)this._faro);
                 char* dirBuffer = (char*)Module1.@new(2048UL);
                 Module1.PCFormat_Manager_getDirPath(this._faro, dirBuffer);
                 string dirPath = new string(dirBuffer);
                 string exePath = Path.GetDirectoryName(dirPath) + "\\" + exeName;
-                Module1.@delete((void*)dirBuffer);
+                Module1.delete(dirBuffer);
                 string openQuote = " \"";
                 string closeQuote = "\"";
                 string space = " ";
@@ -115,10 +109,7 @@ namespace PCFormat_Management
                     Process process = Process.Start(processStartInfo);
                     process.WaitForExit();
                     exitCode = process.ExitCode;
-                    string[] values = process.StandardOutput.ReadToEnd().Split(new string[1]
-                    {
-            ";"
-                    }, StringSplitOptions.RemoveEmptyEntries);
+                    string[] values = process.StandardOutput.ReadToEnd().Split(new string[1] { ";" }, StringSplitOptions.RemoveEmptyEntries);
                     int result;
                     int.TryParse(values[0], out result);
                     rowCol[0] = result;
@@ -138,12 +129,12 @@ namespace PCFormat_Management
             int exitCode = 0;
             if (this._faro != null)
             {
-                string exeName = new string((sbyte*)(void*)(IntPtr)(*(long*)this._faro));
+                string exeName = new string((sbyte*)*(long*)this._faro);
                 char* dirBuffer = (char*)Module1.@new(2048UL);
                 Module1.PCFormat_Manager_getDirPath(this._faro, dirBuffer);
                 string dirPath = new string(dirBuffer);
                 string exePath = Path.GetDirectoryName(dirPath) + "\\" + exeName;
-                Module1.@delete((void*)dirBuffer);
+                Module1.delete(dirBuffer);
                 string space = " ";
                 string openQuote = " \"";
                 string closeQuote = "\"";
@@ -161,11 +152,7 @@ namespace PCFormat_Management
                     process.WaitForExit();
                     exitCode = process.ExitCode;
                     string output = process.StandardOutput.ReadToEnd();
-                    string separator = ";";
-                    string[] values = output.Split(new string[1]
-                    {
-            separator
-                    }, StringSplitOptions.RemoveEmptyEntries);
+                    string[] values = output.Split(new string[1] { ";" }, StringSplitOptions.RemoveEmptyEntries);
                     int index = 0;
                     while (index < rowCol.Length)
                     {

@@ -12,7 +12,7 @@ namespace PCLStringUtilMgd
     {
       var p = (char*)Marshal.StringToHGlobalUni(mgdString).ToPointer();
       Module1.FromCStr(pUmgString, p);
-      Marshal.FreeHGlobal(new IntPtr((void*)p));
+      Marshal.FreeHGlobal(new IntPtr(p));
     }
   }
 }

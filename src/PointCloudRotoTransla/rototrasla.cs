@@ -53,7 +53,7 @@ namespace PointCloudRotoTransla
 
                 for (int i = 0; i < ptlist.Count; i++)
                 {
-                    JoinPtData joinptdata = ((JoinPtData)ptlist[i]);
+                    JoinPtData joinptdata = (JoinPtData)ptlist[i];
                     double weight = joinptdata._weight;
                     tr_z += joinptdata._orz * weight;
                     tr_d += joinptdata._dez * weight;

@@ -9,18 +9,17 @@ namespace PointCloudSetter
 
     public unsafe CSetter()
     {
-      this._cur_matrix = (AcGeMatrix3d*) null;
+      this._cur_matrix = null;
     }
 
     private unsafe void InternalDispose()
     {
       Module1.DeallocateCmdSetter();
-      AcGeMatrix3d* th_ptr = this._cur_matrix;
-      if (th_ptr == null)
+      if (this._cur_matrix == null)
         return;
 
-      Module1.@delete((void*)th_ptr, 128UL);
-      this._cur_matrix = (AcGeMatrix3d*) null;
+      Module1.delete(this._cur_matrix, 128UL);
+      this._cur_matrix = null;
     }
 
     protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
