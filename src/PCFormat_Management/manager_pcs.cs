@@ -1,10 +1,8 @@
-using GenericDatoMgd;
 using System;
 using System.Diagnostics;
 using System.IO;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
-using PointCloudLoaderThread;
 
 namespace PCFormat_Management
 {

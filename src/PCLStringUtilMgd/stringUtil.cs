@@ -1,8 +1,5 @@
-using CDFoundationMix;
-using std;
 using System;
 using System.Runtime.InteropServices;
-using System.Runtime.CompilerServices;
 
 namespace PCLStringUtilMgd
 {

@@ -1,6 +1,3 @@
-using CDFoundationMix;
-using PointCloudClearance;
-
 namespace PointCloudClearance
 {
   public class CClearance

@@ -1,5 +1,3 @@
-using PointCloudIsocurveThread;
-
 namespace PointCloudIsocurveThread
 {
   public class CIsocurveThread

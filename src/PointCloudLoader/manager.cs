@@ -1,5 +1,4 @@
 using System;
-using PointCloudLoaderThread;
 using System.Runtime.InteropServices;
 
 namespace PointCloudLoader
@@ -54,8 +53,6 @@ namespace PointCloudLoader
             return (ushort)1;
         }
 
-
-
         protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
             if (disposing)
@@ -71,7 +68,6 @@ namespace PointCloudLoader
         }
         #endregion
 
-
     }
     #endregion
     #endregion
@@ -80,7 +76,6 @@ namespace PointCloudLoader
 namespace PointCloudLoaderThread
 {
     #region CLoaderThread
-
 
     public class PCDataFormatMgd
     {

@@ -1,7 +1,5 @@
-using CDFoundationMix;
 using System;
 using System.Runtime.InteropServices;
-using PointCloudModel;
 
 namespace PointCloudModel
 {

@@ -1,6 +1,4 @@
-using System;
 using System.Collections;
-using PointCloudRotoTransla;
 
 namespace PointCloudRotoTransla
 {
@@ -65,5 +63,5 @@ namespace PointCloudRotoTransla
 
             return val;
         }
-    };
-};
+    }
+}

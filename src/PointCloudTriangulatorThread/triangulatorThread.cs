@@ -1,5 +1,3 @@
-using PointCloudTriangulatorThread;
-
 namespace PointCloudTriangulatorThread
 {
   public class CTriangulatorThread

@@ -1,4 +1,3 @@
-using CDFoundationMix;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 

@@ -1,7 +1,3 @@
-using CDFoundationMix;
-using GenericDatoMgd;
-
-
 namespace vc.cppcli.modopts
 {
     class ThisPointer
